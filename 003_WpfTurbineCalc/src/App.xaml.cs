@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using GalaSoft.MvvmLight;
+using WpfTurbineCalc.ViewModel;
+using OptimizationProblem;
+using GalaSoft.MvvmLight.Threading;
+using System.Windows.Threading;
+
+namespace WpfTurbineCalc
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}
