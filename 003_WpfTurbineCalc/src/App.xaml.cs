@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight;
-using WpfTurbineCalc.ViewModel;
-using OptimizationProblem;
 using GalaSoft.MvvmLight.Threading;
 using System.Windows.Threading;
 
