@@ -591,7 +591,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC1Methane != value)
                 {
                     this.compC1Methane = value;
-                    this.RaisePropertyChanged("Comp_C1Methane");
+                    this.RaisePropertyChanged("CompC1Methane");
                 }
             }
         }
@@ -604,7 +604,7 @@ namespace WpfFlowCalc.Models
                 if (this.compN2Nitrogen != value)
                 {
                     this.compN2Nitrogen = value;
-                    this.RaisePropertyChanged("Comp_N2Nitrogen");
+                    this.RaisePropertyChanged("CompN2Nitrogen");
                 }
             }
         }
@@ -617,7 +617,7 @@ namespace WpfFlowCalc.Models
                 if (this.compCO2CarbonDioxide != value)
                 {
                     this.compCO2CarbonDioxide = value;
-                    this.RaisePropertyChanged("Comp_CO2CarbonDioxide");
+                    this.RaisePropertyChanged("CompCO2CarbonDioxide");
                 }
             }
         }
@@ -630,7 +630,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC2Ethane != value)
                 {
                     this.compC2Ethane = value;
-                    this.RaisePropertyChanged("Comp_C2Ethane");
+                    this.RaisePropertyChanged("CompC2Ethane");
                 }
             }
         }
@@ -643,7 +643,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC3Propane != value)
                 {
                     this.compC3Propane = value;
-                    this.RaisePropertyChanged("Comp_C3Propane");
+                    this.RaisePropertyChanged("CompC3Propane");
                 }
             }
         }
@@ -656,7 +656,7 @@ namespace WpfFlowCalc.Models
                 if (this.compH2OWater != value)
                 {
                     this.compH2OWater = value;
-                    this.RaisePropertyChanged("Comp_H2OWater");
+                    this.RaisePropertyChanged("CompH2OWater");
                 }
             }
         }
@@ -669,7 +669,7 @@ namespace WpfFlowCalc.Models
                 if (this.compH2SHydrogenSulfide != value)
                 {
                     this.compH2SHydrogenSulfide = value;
-                    this.RaisePropertyChanged("Comp_H2SHydrogenSulfide");
+                    this.RaisePropertyChanged("CompH2SHydrogenSulfide");
                 }
             }
         }
@@ -682,7 +682,7 @@ namespace WpfFlowCalc.Models
                 if (this.compH2Hydrogen != value)
                 {
                     this.compH2Hydrogen = value;
-                    this.RaisePropertyChanged("Comp_H2Hydrogen");
+                    this.RaisePropertyChanged("CompH2Hydrogen");
                 }
             }
         }
@@ -695,7 +695,7 @@ namespace WpfFlowCalc.Models
                 if (this.compCOCarbonMonoxide != value)
                 {
                     this.compCOCarbonMonoxide = value;
-                    this.RaisePropertyChanged("Comp_COCarbonMonoxide");
+                    this.RaisePropertyChanged("CompCOCarbonMonoxide");
                 }
             }
         }
@@ -708,7 +708,7 @@ namespace WpfFlowCalc.Models
                 if (this.compO2Oxygen != value)
                 {
                     this.compO2Oxygen = value;
-                    this.RaisePropertyChanged("Comp_O2Oxygen");
+                    this.RaisePropertyChanged("CompO2Oxygen");
                 }
             }
         }
@@ -721,7 +721,7 @@ namespace WpfFlowCalc.Models
                 if (this.compIC4IButane != value)
                 {
                     this.compIC4IButane = value;
-                    this.RaisePropertyChanged("Comp_IC4IButane");
+                    this.RaisePropertyChanged("CompIC4IButane");
                 }
             }
         }
@@ -734,7 +734,7 @@ namespace WpfFlowCalc.Models
                 if (this.compNC4NButane != value)
                 {
                     this.compNC4NButane = value;
-                    this.RaisePropertyChanged("Comp_NC4NButane");
+                    this.RaisePropertyChanged("CompNC4NButane");
                 }
             }
         }
@@ -747,7 +747,7 @@ namespace WpfFlowCalc.Models
                 if (this.compIC5IPentane != value)
                 {
                     this.compIC5IPentane = value;
-                    this.RaisePropertyChanged("Comp_IC5IPentane");
+                    this.RaisePropertyChanged("CompIC5IPentane");
                 }
             }
         }
@@ -760,7 +760,7 @@ namespace WpfFlowCalc.Models
                 if (this.compNC5NPentane != value)
                 {
                     this.compNC5NPentane = value;
-                    this.RaisePropertyChanged("Comp_NC5NPentane");
+                    this.RaisePropertyChanged("CompNC5NPentane");
                 }
             }
         }
@@ -773,7 +773,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC6NHexane != value)
                 {
                     this.compC6NHexane = value;
-                    this.RaisePropertyChanged("Comp_C6NHexane");
+                    this.RaisePropertyChanged("CompC6NHexane");
                 }
             }
         }
@@ -786,7 +786,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC7NHeptane != value)
                 {
                     this.compC7NHeptane = value;
-                    this.RaisePropertyChanged("Comp_C7NHeptane");
+                    this.RaisePropertyChanged("CompC7NHeptane");
                 }
             }
         }
@@ -799,7 +799,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC8NOctane != value)
                 {
                     this.compC8NOctane = value;
-                    this.RaisePropertyChanged("Comp_C8NOctane");
+                    this.RaisePropertyChanged("CompC8NOctane");
                 }
             }
         }
@@ -812,7 +812,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC9NNonane != value)
                 {
                     this.compC9NNonane = value;
-                    this.RaisePropertyChanged("Comp_C9NNonane");
+                    this.RaisePropertyChanged("CompC9NNonane");
                 }
             }
         }
@@ -825,7 +825,7 @@ namespace WpfFlowCalc.Models
                 if (this.compC10NDecane != value)
                 {
                     this.compC10NDecane = value;
-                    this.RaisePropertyChanged("Comp_C10NDecane");
+                    this.RaisePropertyChanged("CompC10NDecane");
                 }
             }
         }
@@ -838,7 +838,7 @@ namespace WpfFlowCalc.Models
                 if (this.compHEHelium != value)
                 {
                     this.compHEHelium = value;
-                    this.RaisePropertyChanged("Comp_HEHelium");
+                    this.RaisePropertyChanged("CompHEHelium");
                 }
             }
         }
@@ -851,7 +851,7 @@ namespace WpfFlowCalc.Models
                 if (this.compARArgon != value)
                 {
                     this.compARArgon = value;
-                    this.RaisePropertyChanged("Comp_ARArgon");
+                    this.RaisePropertyChanged("CompARArgon");
                 }
             }
         }

@@ -294,7 +294,7 @@ namespace WpfFlowCalc.ViewModels
             if (flowCalculation.UseAGA8GasComp == true)
             {
                 GasComps gascompositions = new GasComps();
-                gascompositions.Add(flowCalculation.CompN2Nitrogen / 100, AgaConstants.GasCompositions.Nitrogen_N2);
+                gascompositions.Add(flowCalculation.CompARArgon / 100, AgaConstants.GasCompositions.Argon_Ar);
                 gascompositions.Add(flowCalculation.CompCO2CarbonDioxide / 100, AgaConstants.GasCompositions.CarbonDioxide_CO2);
                 gascompositions.Add(flowCalculation.CompCOCarbonMonoxide / 100, AgaConstants.GasCompositions.CarbonMonoxide_CO);
                 gascompositions.Add(flowCalculation.CompC2Ethane / 100, AgaConstants.GasCompositions.Ethane_C2);
@@ -567,6 +567,7 @@ namespace WpfFlowCalc.ViewModels
                     FlowCalculation.Filename = filename;
                     // Calls CalculateFlow directly rather than ReCalculate, so the composition
                     // total is not checked after loading.
+                    CalculateGasCompositions();
                     CalculateFlow();
                 }
             }
