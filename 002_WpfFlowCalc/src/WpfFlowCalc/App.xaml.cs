@@ -15,7 +15,11 @@ namespace WpfFlowCalc
     /// </summary>
     public partial class App : Application
     {
-
+        static App()
+        {
+            // Before anything else runs, so that libraries embedded in the executable are found.
+            Costura.AssemblyLoader.Attach();
+        }
     }
 
     /// <summary>
