@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.ServiceModel;
 using AdPack.WcfAdService;
 using System.IO;
@@ -16,7 +17,7 @@ namespace AdPack
 		public string UpdateAdPackService(string appID, string userID, string companyName, string adPackID)
 		{
 			var client = new WcfAdServiceClient("SoltaTor_WcfAdService");
-			client.Endpoint.Address = new System.ServiceModel.EndpointAddress(server);
+			client.Endpoint.Address = new System.ServiceModel.EndpointAddress(ConfigurationManager.AppSettings["AdService"] ?? server);
 			var isUpdated = client.IsAdPackUpdated(appID, userID, companyName, adPackID);
 			if (!isUpdated)
 			{
@@ -26,6 +27,7 @@ namespace AdPack
 					try
 					{
 						var path = GetUserAppDataPath();
+						Directory.CreateDirectory(path);
 						File.WriteAllBytes(Path.Combine(path, "AdPack.pak"), adPack.File);
 					}
 					catch (Exception ex)
