@@ -45,6 +45,21 @@ namespace Tests
 
             Assert.Equal(servedID, output[0]);
             Assert.Equal(packBytes, File.ReadAllBytes(Path.Combine(output[1], "AdPack.pak")));
+
+            // A pack that can't be written, here for a folder in its place, keeps the old ID, so
+            // that the next call downloads it again.
+            var pack = Path.Combine(output[1], "AdPack.pak");
+            File.Delete(pack);
+            Directory.CreateDirectory(pack);
+            string oldID = Guid.NewGuid().ToString();
+            try
+            {
+                Assert.Equal(oldID, RunExample("WpfFlowCalc", oldID)[0]);
+            }
+            finally
+            {
+                Directory.Delete(pack);
+            }
         }
 
         [Fact]

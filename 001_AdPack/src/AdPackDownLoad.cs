@@ -22,6 +22,7 @@ namespace AdPack
 			if (!isUpdated)
 			{
 				var adPack = client.GetAdPack(appID);
+				client.Close();
 				if (adPack != null)
 				{
 					try
@@ -32,11 +33,13 @@ namespace AdPack
 					}
 					catch (Exception ex)
 					{
-
+						// The pack is not written, so the old ID stays and the next call tries again.
+						return adPackID;
 					}
 				}
 				return adPack != null ? adPack.AdPackID.ToString() : adPackID;
 			}
+			client.Close();
 			return adPackID;
 		}
 
