@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using AGAFlowCalculation;
 using WpfFlowCalc;
 using WpfFlowCalc.ViewModels;
@@ -16,6 +18,9 @@ namespace Tests
         [Fact]
         public void TheDefaultsAreCalculatedAtStartAndAnEditRecalculates()
         {
+            // A fresh model, before any calculation, has no flow to show yet.
+            Assert.Null(new WpfFlowCalc.Models.FlowCalculation().FlowMCF);
+
             var viewModel = new FlowCalculationViewModel();
             var flow = viewModel.FlowCalculation;
 
@@ -123,25 +128,42 @@ namespace Tests
         [Fact]
         public void ASavedFileOpensWithItsValuesFlowAndTotal()
         {
-            string filename = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
-            var saved = new FlowCalculationViewModel();
-            saved.FlowCalculation.DifferentialPressure = 20;
-            saved.FlowCalculation.CompC1Methane = 70.675;
-            saved.CompVariableChange.Execute(null);
-            saved.SaveConfigurationAs(filename);
+            // On a machine whose decimal separator is a comma.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string filename = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+                var saved = new FlowCalculationViewModel();
+                saved.FlowCalculation.DifferentialPressure = 20;
+                saved.FlowCalculation.CompC1Methane = 70.675;
+                saved.CompVariableChange.Execute(null);
+                saved.SaveConfigurationAs(filename);
 
-            var opened = new FlowCalculationViewModel();
-            var changed = new List<string>();
-            opened.FlowCalculation.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
-            Assert.True(opened.OpenConfiguration(filename));
-            File.Delete(filename);
+                var opened = new FlowCalculationViewModel();
+                var changed = new List<string>();
+                opened.FlowCalculation.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+                Assert.True(opened.OpenConfiguration(filename));
 
-            Assert.Equal(filename, opened.FlowCalculation.Filename);
-            Assert.Equal(20, opened.FlowCalculation.DifferentialPressure);
-            Assert.Equal(70.675, opened.FlowCalculation.CompC1Methane);
-            Assert.Contains("CompC1Methane", changed);
-            Assert.Equal(saved.FlowCalculation.CompTotal, opened.FlowCalculation.CompTotal);
-            Assert.Equal(saved.FlowCalculation.FlowE3M3, opened.FlowCalculation.FlowE3M3);
+                Assert.Equal(filename, opened.FlowCalculation.Filename);
+                Assert.Equal(20, opened.FlowCalculation.DifferentialPressure);
+                Assert.Equal(70.675, opened.FlowCalculation.CompC1Methane);
+                Assert.Contains("CompC1Methane", changed);
+                Assert.Equal(saved.FlowCalculation.CompTotal, opened.FlowCalculation.CompTotal);
+                Assert.Equal(saved.FlowCalculation.FlowE3M3, opened.FlowCalculation.FlowE3M3);
+
+                // A file whose total is out of range opens as N/A, as the same edit would show.
+                saved.FlowCalculation.CompC1Methane = 60;
+                saved.SaveConfigurationAs(filename);
+                Assert.True(opened.OpenConfiguration(filename));
+                File.Delete(filename);
+                Assert.Equal("N/A", opened.FlowCalculation.FlowE3M3);
+                Assert.Equal("Total Gas Compositions Are To Low", opened.FlowCalculation.CompError);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -19,6 +19,8 @@ namespace Tests
             Assert.Equal("System.Windows.Interactivity", interactivity.GetName().Name);
             Assert.Equal("", interactivity.Location);
             Assert.Null(AssemblyLoader.ResolveAssembly(null, new ResolveEventArgs("NotInTheMap, Version=1.0.0.0")));
+            // A name without a culture is matched against the loaded libraries as neutral.
+            Assert.Same(typeof(Assert).Assembly, AssemblyLoader.ResolveAssembly(null, new ResolveEventArgs("xunit.assert")));
         }
 
         [Fact]

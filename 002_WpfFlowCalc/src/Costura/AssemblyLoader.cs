@@ -74,8 +74,9 @@ namespace Costura
         	{
             	var testName = assembly.GetName();
             	// Matches on name and culture but not version, so an assembly already in the
-            	// domain is reused instead of a second copy being loaded.
-            	if (testName.Name == name.Name && testName.CultureInfo.Name == name.CultureInfo.Name)
+            	// domain is reused instead of a second copy being loaded. A name given without a
+            	// culture counts as neutral.
+            	if (testName.Name == name.Name && testName.CultureInfo.Name == (name.CultureInfo != null ? name.CultureInfo.Name : ""))
             	{
                 	return assembly;
             	}

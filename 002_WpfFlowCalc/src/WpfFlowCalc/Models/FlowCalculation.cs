@@ -333,7 +333,7 @@ namespace WpfFlowCalc.Models
 
         public string FlowMCF
         {
-            get { return this.flowMCF.ToString(); }
+            get { return this.flowMCF; }
             set
             {
                 if (this.flowMCF != value)

@@ -2,6 +2,7 @@ using AGAFlowCalculation;
 using GalaSoft.MvvmLight.Command;
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -125,8 +126,8 @@ namespace WpfFlowCalc.ViewModels
                 // 99.995 passes.
                 if (flowCalculation.TotalCompositions > 99.99 && flowCalculation.TotalCompositions < 100.01)
                 {
-                    // An exception from CalculateFlow is caught here. Any outputs it had not yet
-                    // set keep their earlier values.
+                    // An exception from CalculateFlow is caught here, and the flow shows N/A
+                    // rather than the result of an earlier run.
                     try
                     {
                         // Cleared before calculating, so an old "too low" or "too high" message
@@ -136,7 +137,8 @@ namespace WpfFlowCalc.ViewModels
                     }
                     catch (Exception )
                     {
-
+                        flowCalculation.FlowE3M3 = "N/A";
+                        flowCalculation.FlowMCF = "N/A";
                     }
 
                     
@@ -145,11 +147,11 @@ namespace WpfFlowCalc.ViewModels
                 {
                     flowCalculation.FlowE3M3 = "N/A";
                     flowCalculation.FlowMCF = "N/A";
-                    if (flowCalculation.TotalCompositions < 99.99)
+                    if (flowCalculation.TotalCompositions <= 99.99)
                     {
                         flowCalculation.CompError = "Total Gas Compositions Are To Low";
                     }
-                    if (flowCalculation.TotalCompositions > 100.01)
+                    if (flowCalculation.TotalCompositions >= 100.01)
                     {
                         flowCalculation.CompError = "Total Gas Compositions Are To High";
                     }
@@ -374,39 +376,39 @@ namespace WpfFlowCalc.ViewModels
             // loaded and the rest unchanged.
             foreach (var item in calculation)
             {
-                flowCalculation.OrificeDiameter = Convert.ToDouble(item.Element("OrificeDiameter").Value);
+                flowCalculation.OrificeDiameter = Convert.ToDouble(item.Element("OrificeDiameter").Value, CultureInfo.InvariantCulture);
                 flowCalculation.OrificeDiameterUnits = item.Element("OrificeDiameterUnits").Value;
                 flowCalculation.FlowDirection = Convert.ToInt32(item.Element("FlowDirection").Value);
-                flowCalculation.PipeDiameter = Convert.ToDouble(item.Element("PipeDiameter").Value);
+                flowCalculation.PipeDiameter = Convert.ToDouble(item.Element("PipeDiameter").Value, CultureInfo.InvariantCulture);
                 flowCalculation.PipeDiameterUnits = item.Element("PipeDiameterUnits").Value;
-                flowCalculation.StaticPressure = Convert.ToDouble(item.Element("StaticPressure").Value);
+                flowCalculation.StaticPressure = Convert.ToDouble(item.Element("StaticPressure").Value, CultureInfo.InvariantCulture);
                 flowCalculation.StaticPressureUnits = item.Element("StaticPressureUnits").Value;
-                flowCalculation.DifferentialPressure = Convert.ToDouble(item.Element("DifferentialPressure").Value);
+                flowCalculation.DifferentialPressure = Convert.ToDouble(item.Element("DifferentialPressure").Value, CultureInfo.InvariantCulture);
                 flowCalculation.DifferentialPressureUnits = item.Element("DifferentialPressureUnits").Value;
-                flowCalculation.Temperature = Convert.ToDouble(item.Element("Temperature").Value);
+                flowCalculation.Temperature = Convert.ToDouble(item.Element("Temperature").Value, CultureInfo.InvariantCulture);
                 flowCalculation.TemperatureUnits = item.Element("TemperatureUnits").Value;
                 // TotalCompositions is not recomputed during load, so it keeps the previous total
                 // until CalculateGasCompositions runs again.
                 flowCalculation.UseAGA8GasComp = Convert.ToBoolean(item.Element("UseAGA8GasComp").Value);
 
-                flowCalculation.AtmosphericPressure = Convert.ToDouble(item.Element("AtmosphericPressure").Value);
+                flowCalculation.AtmosphericPressure = Convert.ToDouble(item.Element("AtmosphericPressure").Value, CultureInfo.InvariantCulture);
                 flowCalculation.AtmosphericPressureUnits = item.Element("AtmosphericPressureUnits").Value;
-                flowCalculation.BasePressure = Convert.ToDouble(item.Element("BasePressure").Value);
+                flowCalculation.BasePressure = Convert.ToDouble(item.Element("BasePressure").Value, CultureInfo.InvariantCulture);
                 flowCalculation.BasePressureUnits = item.Element("BasePressureUnits").Value;
-                flowCalculation.BaseTemperature = Convert.ToDouble(item.Element("BaseTemperature").Value);
+                flowCalculation.BaseTemperature = Convert.ToDouble(item.Element("BaseTemperature").Value, CultureInfo.InvariantCulture);
                 flowCalculation.BaseTemperatureUnits = item.Element("BaseTemperatureUnits").Value;
 
-                flowCalculation.OrificeReferenceTemperature = Convert.ToDouble(item.Element("OrificeReferenceTemperature").Value);
+                flowCalculation.OrificeReferenceTemperature = Convert.ToDouble(item.Element("OrificeReferenceTemperature").Value, CultureInfo.InvariantCulture);
                 flowCalculation.OrificeReferenceTemperatureUnits = item.Element("OrificeReferenceTemperatureUnits").Value;
-                flowCalculation.PipeReferenceTemperature = Convert.ToDouble(item.Element("PipeReferenceTemperature").Value);
+                flowCalculation.PipeReferenceTemperature = Convert.ToDouble(item.Element("PipeReferenceTemperature").Value, CultureInfo.InvariantCulture);
                 flowCalculation.PipeReferenceTemperatureUnits = item.Element("PipeReferenceTemperatureUnits").Value;
 
                 flowCalculation.OrificeMaterial = Convert.ToInt32(item.Element("OrificeMaterial").Value);
                 flowCalculation.PipeMaterial = Convert.ToInt32(item.Element("PipeMaterial").Value);
 
-                flowCalculation.FlowCompressibility = Convert.ToDouble(item.Element("FlowCompressibility").Value);
-                flowCalculation.BaseCompressibility = Convert.ToDouble(item.Element("BaseCompressibility").Value);
-                flowCalculation.SpecificGravity = Convert.ToDouble(item.Element("SpecificGravity").Value);
+                flowCalculation.FlowCompressibility = Convert.ToDouble(item.Element("FlowCompressibility").Value, CultureInfo.InvariantCulture);
+                flowCalculation.BaseCompressibility = Convert.ToDouble(item.Element("BaseCompressibility").Value, CultureInfo.InvariantCulture);
+                flowCalculation.SpecificGravity = Convert.ToDouble(item.Element("SpecificGravity").Value, CultureInfo.InvariantCulture);
 
                 // If the GasCompositions element is missing, every composition keeps its current
                 // value and no error is raised.
@@ -414,27 +416,27 @@ namespace WpfFlowCalc.ViewModels
 
                 foreach(var item2 in gascomps)
                 {
-                    flowCalculation.CompC1Methane = Convert.ToDouble(item2.Element("CompC1Methane").Value);
-                    flowCalculation.CompN2Nitrogen = Convert.ToDouble(item2.Element("CompN2Nitrogen").Value);
-                    flowCalculation.CompCO2CarbonDioxide = Convert.ToDouble(item2.Element("CompCO2CarbonDioxide").Value);
-                    flowCalculation.CompC2Ethane = Convert.ToDouble(item2.Element("CompC2Ethane").Value);
-                    flowCalculation.CompC3Propane = Convert.ToDouble(item2.Element("CompC3Propane").Value);
-                    flowCalculation.CompH2OWater = Convert.ToDouble(item2.Element("CompH2OWater").Value);
-                    flowCalculation.CompH2SHydrogenSulfide = Convert.ToDouble(item2.Element("CompH2SHydrogenSulfide").Value);
-                    flowCalculation.CompH2Hydrogen = Convert.ToDouble(item2.Element("CompH2Hydrogen").Value);
-                    flowCalculation.CompCOCarbonMonoxide = Convert.ToDouble(item2.Element("CompCOCarbonMonoxide").Value);
-                    flowCalculation.CompO2Oxygen = Convert.ToDouble(item2.Element("CompO2Oxygen").Value);
-                    flowCalculation.CompIC4IButane = Convert.ToDouble(item2.Element("CompIC4IButane").Value);
-                    flowCalculation.CompNC4NButane = Convert.ToDouble(item2.Element("CompNC4NButane").Value);
-                    flowCalculation.CompIC5IPentane = Convert.ToDouble(item2.Element("CompIC5IPentane").Value);
-                    flowCalculation.CompNC5NPentane = Convert.ToDouble(item2.Element("CompNC5NPentane").Value);
-                    flowCalculation.CompC6NHexane = Convert.ToDouble(item2.Element("CompC6NHexane").Value);
-                    flowCalculation.CompC7NHeptane = Convert.ToDouble(item2.Element("CompC7NHeptane").Value);
-                    flowCalculation.CompC8NOctane = Convert.ToDouble(item2.Element("CompC8NOctane").Value);
-                    flowCalculation.CompC9NNonane = Convert.ToDouble(item2.Element("CompC9NNonane").Value);
-                    flowCalculation.CompC10NDecane = Convert.ToDouble(item2.Element("CompC10NDecane").Value);
-                    flowCalculation.CompHEHelium = Convert.ToDouble(item2.Element("CompHEHelium").Value);
-                    flowCalculation.CompARArgon = Convert.ToDouble(item2.Element("CompARArgon").Value);
+                    flowCalculation.CompC1Methane = Convert.ToDouble(item2.Element("CompC1Methane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompN2Nitrogen = Convert.ToDouble(item2.Element("CompN2Nitrogen").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompCO2CarbonDioxide = Convert.ToDouble(item2.Element("CompCO2CarbonDioxide").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC2Ethane = Convert.ToDouble(item2.Element("CompC2Ethane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC3Propane = Convert.ToDouble(item2.Element("CompC3Propane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompH2OWater = Convert.ToDouble(item2.Element("CompH2OWater").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompH2SHydrogenSulfide = Convert.ToDouble(item2.Element("CompH2SHydrogenSulfide").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompH2Hydrogen = Convert.ToDouble(item2.Element("CompH2Hydrogen").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompCOCarbonMonoxide = Convert.ToDouble(item2.Element("CompCOCarbonMonoxide").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompO2Oxygen = Convert.ToDouble(item2.Element("CompO2Oxygen").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompIC4IButane = Convert.ToDouble(item2.Element("CompIC4IButane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompNC4NButane = Convert.ToDouble(item2.Element("CompNC4NButane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompIC5IPentane = Convert.ToDouble(item2.Element("CompIC5IPentane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompNC5NPentane = Convert.ToDouble(item2.Element("CompNC5NPentane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC6NHexane = Convert.ToDouble(item2.Element("CompC6NHexane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC7NHeptane = Convert.ToDouble(item2.Element("CompC7NHeptane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC8NOctane = Convert.ToDouble(item2.Element("CompC8NOctane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC9NNonane = Convert.ToDouble(item2.Element("CompC9NNonane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC10NDecane = Convert.ToDouble(item2.Element("CompC10NDecane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompHEHelium = Convert.ToDouble(item2.Element("CompHEHelium").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompARArgon = Convert.ToDouble(item2.Element("CompARArgon").Value, CultureInfo.InvariantCulture);
                 }
             }
 
@@ -554,8 +556,9 @@ namespace WpfFlowCalc.ViewModels
         }
 
         /// <summary>
-        /// Returns false only when loading or calculating throws. A file that does not exist is not
-        /// read, yet the method still returns true and stores the name in settings.
+        /// Returns false only when loading throws, or calculating with entered compressibilities;
+        /// in composition mode ReCalculate shows a failed calculation as N/A. A file that does not
+        /// exist is not read, yet the method still returns true and stores the name in settings.
         /// </summary>
         public bool OpenConfiguration(string filename)
         {
@@ -565,10 +568,8 @@ namespace WpfFlowCalc.ViewModels
                 {
                     TransformXMLToClass(filename);
                     FlowCalculation.Filename = filename;
-                    // Calls CalculateFlow directly rather than ReCalculate, so the composition
-                    // total is not checked after loading.
                     CalculateGasCompositions();
-                    CalculateFlow();
+                    ReCalculate();
                 }
             }
             catch (Exception)
