@@ -31,7 +31,7 @@ namespace AGAFlowCalculation
         /// <summary>
         /// Thousands of cubic metres to thousands of cubic feet.
         /// </summary>
-        public static double E3M3toMFC(double e3m3)
+        public static double E3M3toMCF(double e3m3)
         {
             return e3m3 * 35.314667;
         }

@@ -68,9 +68,9 @@ namespace Costura
 		
     	private static Assembly ReadExistingAssembly(AssemblyName name)
     	{
-        	var thisAssembly = AppDomain.CurrentDomain.GetAssemblies();
+        	var loadedAssemblies = AppDomain.CurrentDomain.GetAssemblies();
   		
-        	foreach (var assembly in thisAssembly)
+        	foreach (var assembly in loadedAssemblies)
         	{
             	var testName = assembly.GetName();
             	// Matches on name and culture but not version, so an assembly already in the
@@ -182,7 +182,7 @@ namespace Costura
             	// this executable references instead.
             	if (asmName.Name == name.Name && asmName.Version != name.Version)
             	{
-                	//The version doesn't match, so forward this to Main.Load
+                	//The version doesn't match, so forward this to Assembly.Load
                 	return Assembly.Load(asmName);
             	}
         	}

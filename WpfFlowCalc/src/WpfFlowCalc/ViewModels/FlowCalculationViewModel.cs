@@ -339,7 +339,7 @@ namespace WpfFlowCalc.ViewModels
             }
 
             // Both display strings come from the same E3M3 result. Flow keeps the unrounded value.
-            flowCalculation.FlowMCF = Math.Round(UnitConverter.E3M3toMFC(result.Flow), 3) + " MCF";
+            flowCalculation.FlowMCF = Math.Round(UnitConverter.E3M3toMCF(result.Flow), 3) + " MCF";
             flowCalculation.FlowE3M3 = Math.Round(result.Flow, 3) + " E3M3";
 
             flowCalculation.Flow = result.Flow;
@@ -359,18 +359,17 @@ namespace WpfFlowCalc.ViewModels
         /// </summary>
         public void TransformXMLToClass(string filename)
         {
-            // read stuff here
-            XDocument xmlstuff;
+            XDocument document;
             // With DTDs prohibited and no resolver, loading cannot pull in external entities or
             // other files.
             XmlReaderSettings readerSettings = new XmlReaderSettings() { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null, IgnoreWhitespace = true };
             using (XmlReader reader = XmlReader.Create(filename, readerSettings))
             {
-                xmlstuff = XDocument.Load(reader);
+                document = XDocument.Load(reader);
             }
             // An XML document has exactly one root, so this loop runs once. The root's name is not
             // checked.
-            var calculation = from feature in xmlstuff.Elements() select feature;
+            var calculation = from feature in document.Elements() select feature;
 
             // Fields are assigned one at a time. A parse failure partway leaves the earlier fields
             // loaded and the rest unchanged.
@@ -414,29 +413,29 @@ namespace WpfFlowCalc.ViewModels
                 // value and no error is raised.
                 var gascomps = from gascompositions in item.Elements("GasCompositions") select gascompositions;
 
-                foreach(var item2 in gascomps)
+                foreach(var compositions in gascomps)
                 {
-                    flowCalculation.CompC1Methane = Convert.ToDouble(item2.Element("CompC1Methane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompN2Nitrogen = Convert.ToDouble(item2.Element("CompN2Nitrogen").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompCO2CarbonDioxide = Convert.ToDouble(item2.Element("CompCO2CarbonDioxide").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC2Ethane = Convert.ToDouble(item2.Element("CompC2Ethane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC3Propane = Convert.ToDouble(item2.Element("CompC3Propane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompH2OWater = Convert.ToDouble(item2.Element("CompH2OWater").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompH2SHydrogenSulfide = Convert.ToDouble(item2.Element("CompH2SHydrogenSulfide").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompH2Hydrogen = Convert.ToDouble(item2.Element("CompH2Hydrogen").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompCOCarbonMonoxide = Convert.ToDouble(item2.Element("CompCOCarbonMonoxide").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompO2Oxygen = Convert.ToDouble(item2.Element("CompO2Oxygen").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompIC4IButane = Convert.ToDouble(item2.Element("CompIC4IButane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompNC4NButane = Convert.ToDouble(item2.Element("CompNC4NButane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompIC5IPentane = Convert.ToDouble(item2.Element("CompIC5IPentane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompNC5NPentane = Convert.ToDouble(item2.Element("CompNC5NPentane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC6NHexane = Convert.ToDouble(item2.Element("CompC6NHexane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC7NHeptane = Convert.ToDouble(item2.Element("CompC7NHeptane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC8NOctane = Convert.ToDouble(item2.Element("CompC8NOctane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC9NNonane = Convert.ToDouble(item2.Element("CompC9NNonane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompC10NDecane = Convert.ToDouble(item2.Element("CompC10NDecane").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompHEHelium = Convert.ToDouble(item2.Element("CompHEHelium").Value, CultureInfo.InvariantCulture);
-                    flowCalculation.CompARArgon = Convert.ToDouble(item2.Element("CompARArgon").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC1Methane = Convert.ToDouble(compositions.Element("CompC1Methane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompN2Nitrogen = Convert.ToDouble(compositions.Element("CompN2Nitrogen").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompCO2CarbonDioxide = Convert.ToDouble(compositions.Element("CompCO2CarbonDioxide").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC2Ethane = Convert.ToDouble(compositions.Element("CompC2Ethane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC3Propane = Convert.ToDouble(compositions.Element("CompC3Propane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompH2OWater = Convert.ToDouble(compositions.Element("CompH2OWater").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompH2SHydrogenSulfide = Convert.ToDouble(compositions.Element("CompH2SHydrogenSulfide").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompH2Hydrogen = Convert.ToDouble(compositions.Element("CompH2Hydrogen").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompCOCarbonMonoxide = Convert.ToDouble(compositions.Element("CompCOCarbonMonoxide").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompO2Oxygen = Convert.ToDouble(compositions.Element("CompO2Oxygen").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompIC4IButane = Convert.ToDouble(compositions.Element("CompIC4IButane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompNC4NButane = Convert.ToDouble(compositions.Element("CompNC4NButane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompIC5IPentane = Convert.ToDouble(compositions.Element("CompIC5IPentane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompNC5NPentane = Convert.ToDouble(compositions.Element("CompNC5NPentane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC6NHexane = Convert.ToDouble(compositions.Element("CompC6NHexane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC7NHeptane = Convert.ToDouble(compositions.Element("CompC7NHeptane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC8NOctane = Convert.ToDouble(compositions.Element("CompC8NOctane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC9NNonane = Convert.ToDouble(compositions.Element("CompC9NNonane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompC10NDecane = Convert.ToDouble(compositions.Element("CompC10NDecane").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompHEHelium = Convert.ToDouble(compositions.Element("CompHEHelium").Value, CultureInfo.InvariantCulture);
+                    flowCalculation.CompARArgon = Convert.ToDouble(compositions.Element("CompARArgon").Value, CultureInfo.InvariantCulture);
                 }
             }
 
