@@ -31,7 +31,7 @@ namespace AdPack
 						Directory.CreateDirectory(path);
 						File.WriteAllBytes(Path.Combine(path, "AdPack.pak"), adPack.File);
 					}
-					catch (Exception ex)
+					catch (Exception)
 					{
 						// The pack is not written, so the old ID stays and the next call tries again.
 						return adPackID;

@@ -162,8 +162,7 @@ namespace Costura
             	if (pdbStream != null)
             	{
                 	var pdbBytes = ReadStream(pdbStream);
-                	var assembly = Assembly.Load(assemblyBytes, pdbBytes);
-                	return assembly;
+                	return Assembly.Load(assemblyBytes, pdbBytes);
             	}
         	}
   
@@ -217,9 +216,9 @@ namespace Costura
 		    // every call.
 		    referencedAssemblies = Assembly.GetExecutingAssembly().GetReferencedAssemblies();
 
-		    // This will ResolveAssembly method will be called every time CLR loads Assembly by saying assembly.Load or by referencing it
-		    var currentDomain = AppDomain.CurrentDomain;
-		    currentDomain.AssemblyResolve += new ResolveEventHandler(ResolveAssembly);
+		    // ResolveAssembly is called whenever the runtime can't find an assembly that is loaded by
+		    // Assembly.Load or by a reference.
+		    AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(ResolveAssembly);
 		}
 	}
 }

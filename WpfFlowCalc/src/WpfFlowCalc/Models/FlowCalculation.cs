@@ -168,7 +168,7 @@ namespace WpfFlowCalc.Models
                 // would make Add throw on the duplicate key.
                 foreach (var item in Enum.GetValues(typeof(AgaConstants.FlowDirection)))
                 {
-                    this.flowDirectionList.Add((int)item, EnumHelper.GetDescriptionForEnum(typeof(AgaConstants.FlowDirection), (AgaConstants.FlowDirection)item));
+                    this.flowDirectionList.Add((int)item, EnumHelper.GetDescriptionForEnum(typeof(AgaConstants.FlowDirection), item));
 
                 }
 
@@ -185,7 +185,7 @@ namespace WpfFlowCalc.Models
                 this.materialList = new Dictionary<int, string>();
                 foreach (var item in Enum.GetValues(typeof(AgaConstants.MaterialType)))
                 {
-                    this.materialList.Add((int)item, EnumHelper.GetDescriptionForEnum(typeof(AgaConstants.MaterialType), (AgaConstants.MaterialType)item));
+                    this.materialList.Add((int)item, EnumHelper.GetDescriptionForEnum(typeof(AgaConstants.MaterialType), item));
 
                 }
 

@@ -214,7 +214,7 @@ namespace WpfFlowCalc.ViewModels
         public void CalculateFlow()
         {
             Aga3 aga3 = new Aga3();
-            AGAFlowCalculation.AGA3Result result = new AGAFlowCalculation.AGA3Result();
+            AGA3Result result;
 
             //convert orifice size to mm
             double orificesize = flowCalculation.OrificeDiameter;
@@ -509,9 +509,8 @@ namespace WpfFlowCalc.ViewModels
                     new XElement("CompARArgon", flowCalculation.CompARArgon)
                     )));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string temp = ex.Message;
             }
 
             
